@@ -157,7 +157,7 @@ namespace GalreRo.RemoteCoreSDK.Viewer.Input.Keyboard
                 return new DecodeResult(new ushort[]{(ushort)keySym}, isUnicode: false, down: down);
             }
 
-            var unicodeChars = GetUnicodeChars(virtKey, modifiers, down);
+            var unicodeChars = _wpfMode ? GetUnicodeCharsWpf(virtKey, down) : GetUnicodeChars(virtKey, modifiers, down);
             var rfbKeySyms = new List<ushort>(unicodeChars.Count);
 
             foreach (var unicodeChar in unicodeChars)
@@ -181,7 +181,7 @@ namespace GalreRo.RemoteCoreSDK.Viewer.Input.Keyboard
         private string VKCodeToString(uint virtKey, bool isKeyDown)
         {
             var pwBuff = new StringBuilder(5); //await 5 chars, but WinApi can't return more then 2
-            var pKeyBuffs = new byte[255];
+            var pKeyBuffs = new byte[256];
             var isDead = false;
 
             if (!Win32.GetKeyboardState(pKeyBuffs))
@@ -295,7 +295,7 @@ namespace GalreRo.RemoteCoreSDK.Viewer.Input.Keyboard
             _viewerKeyState[virtKey & 0xFF] = (byte)(down ? 0x80 : 0);
             // Caps Lock is rewritten from the live toggle on every event, so the layout sees the
             // current case state.
-            _viewerKeyState[(int)Win32VirtualKey.VK_CAPITAL] = (byte)(Win32.CapsLock ? 0x01 : 0);
+            _viewerKeyState[(int)VirtualKeyStates.VK_CAPITAL] = (byte)(Win32.CapsLock ? 0x01 : 0);
 
             //Update for server
             _serverKeyState[virtKey & 0xFF] = (byte)(down ? 0x80 : 0);
@@ -342,8 +342,8 @@ namespace GalreRo.RemoteCoreSDK.Viewer.Input.Keyboard
         {
             var noModifiers = new byte[256];
             Array.Copy(_serverKeyState, noModifiers, noModifiers.Length);
-            noModifiers[(int)Win32VirtualKey.VK_RCONTROL] = 0;
-            noModifiers[(int)Win32VirtualKey.VK_LCONTROL] = 0;
+            noModifiers[(int)VirtualKeyStates.VK_RCONTROL] = 0;
+            noModifiers[(int)VirtualKeyStates.VK_LCONTROL] = 0;
             noModifiers[(int)VirtualKeyStates.VK_CONTROL] = 0;
             noModifiers[(int)VirtualKeyStates.VK_RMENU] = 0;
             noModifiers[(int)VirtualKeyStates.VK_LMENU] = 0;

@@ -270,7 +270,7 @@ namespace GalreRo.RemoteCoreSDK.Viewer.Input.Keyboard
             // A negative nCode must be passed on without processing.
             if (nCode >= 0 && (isKeyDown || isKeyUp))
             {
-                var isWinKey = (struc.vkCode == (int)Win32VirtualKey.VK_RWIN || struc.vkCode == (int)Win32VirtualKey.VK_LWIN);
+                var isWinKey = (struc.vkCode == (int)VirtualKeyStates.VK_RWIN || struc.vkCode == (int)VirtualKeyStates.VK_LWIN);
                 // True only for a Win press. A Win release is not in ControlKeys, so it falls
                 // through to the next hook.
                 _winPressed = isKeyDown && !isKeyUp && isWinKey;
