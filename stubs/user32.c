@@ -112,9 +112,10 @@ int ToUnicodeEx(uint32_t vk, uint32_t scan, const unsigned char *state, uint16_t
         return 0;
     if (down && dead_pending)
     {
+        uint16_t composed = acute(ch);
         dead_pending = 0;
-        if (acute(ch))
-            ch = acute(ch);
+        if (composed)
+            ch = composed;
         else
             text[count++] = '\'';
     }
