@@ -192,16 +192,16 @@ namespace GalreRo.RemoteCoreSDK.Viewer.Tests
         }
 
         [Fact]
-        public void LowLevelHookSwallowsNavigationKeysAndWinPressesOnly()
+        public void LowLevelHookSwallowsNavigationAndWinKeysOnly()
         {
             _keyboard.RegisterLLHook();
             Assert.True(_keyboard.IsLowLevelHookRegistered);
 
             Assert.Equal((IntPtr)1, PlayKey(Left, true));
             Assert.Equal((IntPtr)1, PlayKey(LeftWin, true));
-            Assert.Equal(IntPtr.Zero, PlayKey(LeftWin, false));
             Assert.Equal(IntPtr.Zero, PlayKey(KeyA, true));
-            AssertSent(Down(0xFF51), Down(0xFFEB));
+            Assert.Equal((IntPtr)1, PlayKey(LeftWin, false));
+            AssertSent(Down(0xFF51), Down(0xFFEB), Up(0xFFEB));
 
             _keyboard.UnregisterLLHook();
             Assert.False(_keyboard.IsLowLevelHookRegistered);

@@ -7,7 +7,7 @@ namespace GalreRo.RemoteCoreSDK.Viewer.Input.Keyboard
 {
     /// <summary>
     /// Sends local keyboard input to an IRFBKeyEventsSender. It can also install a global low-level
-    /// hook that captures navigation keys and Win presses before the OS handles them. While no
+    /// hook that captures navigation keys and the Win key before the OS handles them. While no
     /// sender is set, or while IsBlocked is true, every Send method does nothing and the hook
     /// passes all keys on.
     /// </summary>
@@ -58,12 +58,9 @@ namespace GalreRo.RemoteCoreSDK.Viewer.Input.Keyboard
             _wpfMode = wpfMode;
         }
 
-        /// <summary>
-        /// This overload does not store wpfMode, so _wpfMode stays false, and a later SetSender
-        /// builds its processor with false.
-        /// </summary>
         public KeyboardControllerBase(IRFBKeyEventsSender sender, bool wpfMode = false)
         {
+            _wpfMode = wpfMode;
             _keyEventsProcessor = new KeyEventsProcessor(sender, wpfMode);
         }
 
@@ -271,13 +268,16 @@ namespace GalreRo.RemoteCoreSDK.Viewer.Input.Keyboard
             if (nCode >= 0 && (isKeyDown || isKeyUp))
             {
                 var isWinKey = (struc.vkCode == (int)VirtualKeyStates.VK_RWIN || struc.vkCode == (int)VirtualKeyStates.VK_LWIN);
-                // True only for a Win press. A Win release is not in ControlKeys, so it falls
-                // through to the next hook.
-                _winPressed = isKeyDown && !isKeyUp && isWinKey;
+                // A Win release is taken as well when its press was, so the remote Win key is let go.
+                var isWinTaken = isWinKey && (isKeyDown || _winPressed);
+                if (isWinKey)
+                {
+                    _winPressed = isKeyDown;
+                }
 
                 // BinarySearch depends on ControlKeys having been sorted in the static
                 // constructor.
-                if ((ControlKeys.BinarySearch((VirtualKeyStates)struc.vkCode) >= 0) || _winPressed)
+                if ((ControlKeys.BinarySearch((VirtualKeyStates)struc.vkCode) >= 0) || isWinTaken)
                 {
                     var downFlag = isKeyUp ? 0x80000000 : 0;
                     // Only bit 31 is passed, never the extended-key bit, so ModifyVirtKey does not
