@@ -65,9 +65,9 @@ namespace GalreRo.RemoteCoreSDK.Viewer.Input.Keyboard
             }
         }
 
-        internal KeyEventsProcessor(IRFBKeyEventsSender extKeySymListener, bool wpfMode)
+        internal KeyEventsProcessor(IRFBKeyEventsSender rfbKeySender, bool wpfMode)
         {
-            _rfbKeySender = extKeySymListener;
+            _rfbKeySender = rfbKeySender;
             _wpfMode = wpfMode;
             ClearKeyState();
         }
@@ -246,7 +246,7 @@ namespace GalreRo.RemoteCoreSDK.Viewer.Input.Keyboard
                 var ucsSymbols = new List<char>(count);
                 for (var i = 0; i < count; i++)
                 {
-                    var ucsSymbol = GettingCharFromCtrlSymbol(ustr[i], modifiers);
+                    var ucsSymbol = GetCharFromCtrlSymbol(ustr[i], modifiers);
                     ucsSymbols.Add(ucsSymbol);
                 }
                 return ucsSymbols;
@@ -301,7 +301,7 @@ namespace GalreRo.RemoteCoreSDK.Viewer.Input.Keyboard
             _serverKeyState[virtKey & 0xFF] = (byte)(down ? 0x80 : 0);
         }
 
-        private char GettingCharFromCtrlSymbol(char ctrlSymbol, ModifiersState modifiers)
+        private char GetCharFromCtrlSymbol(char ctrlSymbol, ModifiersState modifiers)
         {
             if (modifiers.OnlyCtrlPressed)
             {
