@@ -282,7 +282,7 @@ namespace GalreRo.RemoteCoreSDK.Viewer.Input.Keyboard
                     var downFlag = isKeyUp ? 0x80000000 : 0;
                     // Only bit 31 is passed, never the extended-key bit, so ModifyVirtKey does not
                     // remap keys that come from here.
-                    _keyEventsProcessor.ProcessKeyEvent((ushort)struc.vkCode, (uint)downFlag);
+                    _keyEventsProcessor.ProcessKeyEvent((ushort)struc.vkCode, downFlag);
 
                     //This lines block default Microsoft key combinations like alt+tab etc.
                     return (IntPtr)1;
